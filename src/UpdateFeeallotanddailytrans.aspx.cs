@@ -7,7 +7,6 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using Farpoint = FarPoint.Web.Spread;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 

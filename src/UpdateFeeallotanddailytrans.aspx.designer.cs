@@ -10,6 +10,12 @@ public partial class UpdateFeeallotanddailytrans
     protected Button update;
     protected Button dalroniaUpdate;
     protected Label lbllastrcpt;
+    protected TextBox TextBox1;
+    protected TextBox TextBox2;
+    protected HtmlGenericControl errorbody;
+    protected Label lblerr;
+    protected Button btnerr;
+    protected Button btnexit;
 
     protected override void FrameworkInitialize()
     {
@@ -41,6 +47,34 @@ public partial class UpdateFeeallotanddailytrans
         lbllastrcpt.ID = "lbllastrcpt";
         lbllastrcpt.Visible = false;
 
+        TextBox1 = new TextBox();
+        TextBox1.ID = "TextBox1";
+
+        TextBox2 = new TextBox();
+        TextBox2.ID = "TextBox2";
+
+        lblerr = new Label();
+        lblerr.ID = "lblerr";
+
+        btnerr = new Button();
+        btnerr.ID = "btnerr";
+        btnerr.Text = "Ok";
+        btnerr.Click += new EventHandler(btnerr_Click);
+
+        btnexit = new Button();
+        btnexit.ID = "btnexit";
+        btnexit.Text = "Exit";
+        btnexit.Click += new EventHandler(btnexit_Click);
+
+        errorbody = new HtmlGenericControl("div");
+        errorbody.ID = "errorbody";
+        errorbody.Visible = false;
+        errorbody.Controls.Add(lblerr);
+        errorbody.Controls.Add(new LiteralControl("\r\n        "));
+        errorbody.Controls.Add(btnerr);
+        errorbody.Controls.Add(new LiteralControl("\r\n        "));
+        errorbody.Controls.Add(btnexit);
+
         form1 = new HtmlForm();
         form1.ID = "form1";
         form1.Controls.Add(new LiteralControl("\r\n    <div>\r\n    "));
@@ -51,7 +85,13 @@ public partial class UpdateFeeallotanddailytrans
         form1.Controls.Add(dalroniaUpdate);
         form1.Controls.Add(new LiteralControl("\r\n       "));
         form1.Controls.Add(lbllastrcpt);
+        form1.Controls.Add(new LiteralControl("\r\n       From "));
+        form1.Controls.Add(TextBox1);
+        form1.Controls.Add(new LiteralControl("\r\n       To "));
+        form1.Controls.Add(TextBox2);
         form1.Controls.Add(new LiteralControl("\r\n    </div>\r\n    "));
+        form1.Controls.Add(errorbody);
+        form1.Controls.Add(new LiteralControl("\r\n    "));
 
         HtmlHead head = new HtmlHead("head");
         head.Controls.Add(new HtmlTitle());

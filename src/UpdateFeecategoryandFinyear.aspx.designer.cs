@@ -11,6 +11,10 @@ public partial class UpdateFeecategoryandFinyear
     protected DropDownList ddlFinyear;
     protected Button btnFeeCode;
     protected Label ErrorLbl;
+    protected HtmlGenericControl errorbody;
+    protected Label lblerr;
+    protected Button btnerr;
+    protected Button btnexit;
 
     protected override void FrameworkInitialize()
     {
@@ -41,6 +45,26 @@ public partial class UpdateFeecategoryandFinyear
         ErrorLbl.ForeColor = Color.Red;
         ErrorLbl.Visible = false;
 
+        lblerr = new Label();
+        lblerr.ID = "lblerr";
+
+        btnerr = new Button();
+        btnerr.ID = "btnerr";
+        btnerr.Text = "Ok";
+
+        btnexit = new Button();
+        btnexit.ID = "btnexit";
+        btnexit.Text = "Exit";
+
+        errorbody = new HtmlGenericControl("div");
+        errorbody.ID = "errorbody";
+        errorbody.Visible = false;
+        errorbody.Controls.Add(lblerr);
+        errorbody.Controls.Add(new LiteralControl("\r\n        "));
+        errorbody.Controls.Add(btnerr);
+        errorbody.Controls.Add(new LiteralControl("\r\n        "));
+        errorbody.Controls.Add(btnexit);
+
         form1 = new HtmlForm();
         form1.ID = "form1";
         form1.Controls.Add(new LiteralControl("\r\n    <div>\r\n        "));
@@ -52,6 +76,8 @@ public partial class UpdateFeecategoryandFinyear
         form1.Controls.Add(new LiteralControl("\r\n        "));
         form1.Controls.Add(ErrorLbl);
         form1.Controls.Add(new LiteralControl("\r\n    </div>\r\n    "));
+        form1.Controls.Add(errorbody);
+        form1.Controls.Add(new LiteralControl("\r\n    "));
 
         HtmlHead head = new HtmlHead("head");
         head.Controls.Add(new HtmlTitle());
