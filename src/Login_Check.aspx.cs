@@ -92,7 +92,8 @@ public partial class Login_Check : System.Web.UI.Page
             {
                 sqlconnectionstring += ";Connection Timeout=2000";
                 sqlconnectionstring = objTDEncrypt.Encrypt(sqlconnectionstring);
-                File.WriteAllText(Server.MapPath("Linqconnection.txt"), sqlconnectionstring);
+                connectionstring[0] = sqlconnectionstring;
+                File.WriteAllLines(Server.MapPath("Linqconnection.txt"), connectionstring);
                 sqlconnectionstring = objTDEncrypt.Decrypt(sqlconnectionstring);
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Web;
@@ -110,7 +111,8 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
             {
                 sqlconnectionstring += ";Connection Timeout=2000";
                 sqlconnectionstring = objTDEncrypt.Encrypt(sqlconnectionstring);
-                File.WriteAllText(Server.MapPath("Linqconnection.txt"), sqlconnectionstring);
+                connectionstring[0] = sqlconnectionstring;
+                File.WriteAllLines(Server.MapPath("Linqconnection.txt"), connectionstring);
                 sqlconnectionstring = objTDEncrypt.Decrypt(sqlconnectionstring);
             }
         }
@@ -236,11 +238,11 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
             DateTime dt;
             DateTime dt1;
             string dtvalue=TextBox1.Text.ToString();
-            string value = Convert.ToDateTime(dtvalue).ToString("MM/dd/yyyy");
-            dt = Convert.ToDateTime(value);
+            string value = DateTime.ParseExact(dtvalue, "d/M/yyyy", CultureInfo.InvariantCulture).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            dt = DateTime.ParseExact(value, "MM/dd/yyyy", CultureInfo.InvariantCulture);
             string dtvalue1=TextBox2.Text.ToString();
-            string value1 = Convert.ToDateTime(dtvalue1).ToString("MM/dd/yyyy");
-            dt1 = Convert.ToDateTime(value1);
+            string value1 = DateTime.ParseExact(dtvalue1, "d/M/yyyy", CultureInfo.InvariantCulture).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            dt1 = DateTime.ParseExact(value1, "MM/dd/yyyy", CultureInfo.InvariantCulture);
             string totalVouucher = "";
             cmd = new SqlCommand("select FeeAmount,App_No,FinYearFK,BatchPK,FeeAllotDate,FeeAllotPK from FT_FeeAllot where LedgerFK not in ('82','83') and RefNo='0'", con);
             SqlDataReader dr1;
