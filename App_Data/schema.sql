@@ -1,7 +1,7 @@
 -- Tables and columns that the site's pages use, in SQL Server's types.
 create table UserActivity (
     UserCode nvarchar(50),
-    AccessDate varchar(15), -- the day as MM/dd/yyyy text, as Login_Check compares it
+    AccessDate datetime,
     LoginDateTime datetime,
     LogoutDateTime datetime,
     UserStatus nvarchar(20),

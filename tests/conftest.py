@@ -72,3 +72,18 @@ class Browser:
 @pytest.fixture
 def browser(site):
     return Browser()
+
+
+@pytest.fixture
+def pool(site):
+    """Lets the site hold only so many connections, so that one a page leaves open makes a later request fail."""
+    setting = os.path.join(ROOT, 'src', 'Linqconnection.txt')
+    with open(setting) as f:
+        plain = f.read()
+
+    def size(connections):
+        with open(setting, 'w') as f:
+            f.write('%s;Max Pool Size=%d;Connect Timeout=3\n' % (plain.strip(), connections))
+    yield size
+    with open(setting, 'w') as f:
+        f.write(plain)
