@@ -64,6 +64,13 @@ public partial class TimeTableStaffCodeUpdate : System.Web.UI.Page
         con = GetSqlConnection();
         string staffcode = Convert.ToString(txtoldstaffcode.Text);
         string newstaffcode = Convert.ToString(txtnewstaffcode.Text);
+        if (staffcode == newstaffcode)
+        {
+            con.Close();
+            lbl_error.Visible = true;
+            lbl_error.Text = "Old and New StaffCode are the same";
+            return;
+        }
         cmd = new SqlCommand("insert into TeachPersonDeatils ([GS _ No],[Staff Name],[PH-No],Present,[Dept no],[Teacher Limit],[Start time],[End time],[Break from],[Break to],[weekDepart],[weekOff],staffCode ,[join date]) select [GS _ No],[Staff Name],[PH-No],Present,[Dept no],[Teacher Limit],[Start time],[End time],[Break from],[Break to],[weekDepart],[weekOff],@NewStaffCode ,[join date] from TeachPersonDeatils where staffCode=@StaffCode", con);
         cmd.Parameters.AddWithValue("@NewStaffCode", newstaffcode);
         cmd.Parameters.AddWithValue("@StaffCode", staffcode);
@@ -79,6 +86,7 @@ public partial class TimeTableStaffCodeUpdate : System.Web.UI.Page
         cmd1 = new SqlCommand("delete from TeachPersonDeatils where staffCode=@StaffCode", con);
         cmd1.Parameters.AddWithValue("@StaffCode", staffcode);
         cmd1.ExecuteNonQuery();
+        con.Close();
         lbl_error.Visible = true;
         lbl_error.Text = "Updated Successfully";
 
