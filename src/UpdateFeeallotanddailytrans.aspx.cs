@@ -25,6 +25,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
     protected void btn_update_click(object sender, EventArgs e)
     {
          con = GetSqlConnection();
+        SqlConnection allotcon = con;
         SqlCommand cmd = new SqlCommand("select FeeAmount,App_No,FeeAllotDate,FinYearFK,BatchPK from FT_FeeAllot", con);
         SqlDataReader dr1;
         dr1 = cmd.ExecuteReader();
@@ -49,6 +50,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
                     string batchYear = Convert.ToString(dr1["BatchPK"]);
                     string allottedDate = Convert.ToString(dr1["FeeAllotDate"]);
 
+                    dr2.Close();
                     con = GetSqlConnection();
                     cmd = new SqlCommand(" select distinct LedgerFK from FM_FinBudget where HeaderFK in (select HeaderPK from FM_HeaderMaster where HeaderMode=1 and CollegeCode in (select CollegeCode from Registration where App_No=@AppNo)) and FinyearFK=@FinYearFK and BatchYear=@BatchYear and LedgerPK not in (82,83,84,85,86,87)", con);
                     cmd.Parameters.AddWithValue("@AppNo", appNo);
@@ -76,10 +78,13 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
                     cmd1.Parameters.AddWithValue("@FinYearFK", financeyear);
                     cmd1.Parameters.AddWithValue("@BatchYearFK", batchYear);
                     cmd1.ExecuteNonQuery();
-                   
+                    con.Close();
+                    con = allotcon;
                 }
+                dr2.Close();
             }
         }
+        con.Close();
     }
 
 
@@ -123,6 +128,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
     {
         string totalVouucher = "";
         con = GetSqlConnection();
+        SqlConnection allotcon = con;
         SqlCommand cmd = new SqlCommand("select FeeAmount,App_No,FeeAllotDate,FinYearFK,BatchPK,FeeAllotPK from FT_FeeAllot where LedgerFK not in ('82','83')", con);
         SqlDataReader dr1;
         dr1 = cmd.ExecuteReader();
@@ -163,6 +169,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
                     string feeAllotPk = Convert.ToString(dr1["FeeAllotPK"]);
                     string PMode = GetFunction("select PayMode from FT_FinDailyTransaction where App_No = @AppNo and TransDate=@TransDate and FinYearFK=@FinYearFK and BatchYearFK=@BatchYearFK", new SqlParameter("@AppNo", appNo), new SqlParameter("@TransDate", allottedDate), new SqlParameter("@FinYearFK", financeyear), new SqlParameter("@BatchYearFK", batchYear));
 
+                    dr2.Close();
                     con = GetSqlConnection();
                     cmd = new SqlCommand(" select Distinct LedgerFK from FT_FinDailyTransaction where App_No=@AppNo and FinYearFK=@FinYearFK and BatchYearFK=@BatchYearFK and CreditAmount>0 and FeeAllotFK in (@FeeAllotFK)  and LedgerFK not in ('82','83','84','85','86','87')", con);
                     cmd.Parameters.AddWithValue("@AppNo", appNo);
@@ -196,9 +203,13 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
                     cmd1.Parameters.AddWithValue("@BatchYearFK", batchYear);
                     cmd1.Parameters.AddWithValue("@FeeAllotFK", feeAllotPk);
                     cmd1.ExecuteNonQuery();
+                    con.Close();
+                    con = allotcon;
                 }
+                dr2.Close();
             }
         }
+        con.Close();
     }
     public string GetFunction(string query, params SqlParameter[] parameters)
     {
@@ -272,6 +283,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
             }
             SqlCommand cmd2 = new SqlCommand("update FT_FeeAllot set RefNo='9' where LedgerFK not in ('82','83') and RefNo='0'", con);
             int count = cmd2.ExecuteNonQuery();
+            con.Close();
             lblerr.Visible = true;
             btnerr.Visible = true;
             btnexit.Visible = true;
@@ -321,7 +333,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
     public bool Check_Date_Format(string TemPDate)
     {
         string[] Fromdate = TemPDate.Split('/');
-        if (Fromdate.GetUpperBound(0) == 2)
+        if (Fromdate.GetUpperBound(0) == 2 && DateTime.TryParseExact(TemPDate, "d/M/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out _))
         {
             if ((Convert.ToInt32(Fromdate[0]) <= 31) && (Convert.ToInt32(Fromdate[0]) != 0) && (Convert.ToInt32(Fromdate[1]) <= 12) && (Convert.ToInt32(Fromdate[1])) != 0 && ((Convert.ToString(Fromdate[2]).Length) == 4))
             {

@@ -65,7 +65,21 @@ def test_transaction_update_refuses_dates_not_in_dd_mm_yyyy(db, browser):
     browser.open(PAGE)
     for start, end, message in [('2026-12-13', '12/31/2026', 'From and To Date should be'),
                                 ('2026-12-13', '31/12/2026', 'From Date should be'),
-                                ('13/12/2026', '31/13/2026', 'To Date should be')]:
+                                ('13/12/2026', '31/13/2026', 'To Date should be'),
+                                ('aa/bb/cccc', '31/12/2026', 'From Date should be'),
+                                ('13/12/2026', '30/02/2026', 'To Date should be')]:
         page = browser.post({'TextBox1': start, 'TextBox2': end, 'dalroniaUpdate': 'dalroniaUpdate transaction'})
         assert message + ' in DD/MM/YYYY Format' in page
     assert rows(db, 'select refno from ft_feeallot') == [('0',)]
+
+
+def test_repairs_give_their_connections_back(db, browser, pool):
+    pool(2)
+    allot(db, 10, 1000, 1, '2026-08-01', refno='0')
+    allot(db, 11, 500, 1, '2026-08-02', refno='0')
+    browser.open(PAGE)
+    browser.post({'TextBox1': '13/12/2026', 'TextBox2': '31/12/2026', 'dalroniaUpdate': 'dalroniaUpdate transaction'})
+    browser.post({'btn_update': 'Update'})
+    browser.post({'update': 'Update negative'})
+    assert rows(db, "select transtype, count(*) from ft_findailytransaction group by 1 order by 1") == [(1, 2), (3, 2)]
+    assert rows(db, "select refno from ft_feeallot") == [('9',), ('9',)]
