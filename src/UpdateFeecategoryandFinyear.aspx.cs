@@ -56,6 +56,7 @@ public partial class UpdateFeecategoryandFinyear : System.Web.UI.Page
                     ddlFinyear.DataBind();
                 }
             }
+            con.Close();
         }
     }
     #endregion
@@ -81,6 +82,7 @@ public partial class UpdateFeecategoryandFinyear : System.Web.UI.Page
                 cmd1.Parameters.AddWithValue("@FeePK", mypk);
                 int updateflag = cmd1.ExecuteNonQuery();
             }
+            dr.Close();
             cmd = new SqlCommand("select distinct FeePK,app_no,FinYearFK from FT_FeeAllot where app_no not in (select App_No from Registration where CollegeCode in (@College) group by App_No) and FinYearFK not in (@FinYear) and App_No in (select App_No from Registration where CollegeCode in (@College)) and FinYearFK in (@FinYear) and LedgerFK not in ('82','83','84','85','86','87')", con);
             cmd.Parameters.AddWithValue("@College", college);
             cmd.Parameters.AddWithValue("@FinYear", finyear);
@@ -92,6 +94,7 @@ public partial class UpdateFeecategoryandFinyear : System.Web.UI.Page
                 cmd1.Parameters.AddWithValue("@FeePK", mypk);
                 int updateflag = cmd1.ExecuteNonQuery();
             }
+            dr.Close();
             cmd = new SqlCommand("select distinct app_no,BatchPK,FeeAllotDate,FeeAllotPK from FT_FeeAllot where App_No in (select App_No from Registration where CollegeCode in (@College) group by App_No) and FinYearFK=@FinYear and FeeAmount>0 and ledgerfk<> '83' and FeeAllotPK not in (select FeeAllotFK from FT_FinDailyTransaction where App_No in (select App_No from Registration where CollegeCode in (@College) group by App_No) and FinYearFK=@FinYear and CreditAmount>0 and LedgerFK not in ('82','83','84','85','86','87'))", con);
             cmd.Parameters.AddWithValue("@College", college);
             cmd.Parameters.AddWithValue("@FinYear", finyear);
@@ -184,6 +187,7 @@ public partial class UpdateFeecategoryandFinyear : System.Web.UI.Page
             btnexit.Visible = true;
             errorbody.Visible = true;
         }
+        con.Close();
         btnerr.Visible = false;
         lblerr.Visible = false;
         btnexit.Visible = false;
@@ -245,5 +249,6 @@ public partial class UpdateFeecategoryandFinyear : System.Web.UI.Page
                 ddlFinyear.DataBind();
             }
         }
+        con.Close();
     }
 }

@@ -10,7 +10,8 @@ def options(page, name):
     return re.findall(r'<option (?:selected="selected" )?value="([^"]*)">([^<]*)</option>', select)
 
 
-def test_colleges_of_the_session_and_their_years_newest_first(db, browser):
+def test_colleges_of_the_session_and_their_years_newest_first(db, browser, pool):
+    pool(1)
     rows(db, "insert into collinfo (college_code, coll_acronymn) values ('13', 'ENG'), ('14', 'ART'), ('15', 'LAW')")
     rows(db, "insert into fm_finyearmaster (finyearstart, finyearend, collegecode) values ('2025-04-01', '2026-03-31', '13'), "
              "('2026-04-01', '2027-03-31', '13'), ('2024-04-01', '2025-03-31', '14')")
@@ -20,9 +21,12 @@ def test_colleges_of_the_session_and_their_years_newest_first(db, browser):
     assert [value for value, text in options(page, 'ddlFinyear')] == ['2', '1']
     page = browser.post({'__EVENTTARGET': 'ddlCollege', 'ddlCollege': '14', 'ddlFinyear': '2'})
     assert [value for value, text in options(page, 'ddlFinyear')] == ['3']
+    page = browser.post({'__EVENTTARGET': 'ddlCollege', 'ddlCollege': '13', 'ddlFinyear': '3'})
+    assert [value for value, text in options(page, 'ddlFinyear')] == ['2', '1']
 
 
-def test_update_fee_code_moves_left_students_and_adds_missing_transactions(db, browser):
+def test_update_fee_code_moves_left_students_and_adds_missing_transactions(db, browser, pool):
+    pool(1)
     rows(db, "insert into collinfo (college_code, coll_acronymn) values ('13', 'ENG')")
     rows(db, "insert into fm_finyearmaster (finyearstart, collegecode) values ('2026-04-01', '13')")
     rows(db, "insert into registration (app_no, collegecode, delflag, exam_flag) values (1, '13', 0, 'OK'), (2, '13', 1, 'OK')")
@@ -42,3 +46,4 @@ def test_update_fee_code_moves_left_students_and_adds_missing_transactions(db, b
                         from ft_findailytransaction where actual_remark = 'FeeDetails' order by 1""")
     assert [row[0] for row in added] == [tuition, hostel] and sum(row[1] for row in added) == 1000
     assert {row[2:] for row in added} == {(83, 3, 7, '2026-08-01')}
+    assert 'Error Occured' not in browser.post({'btnFeeCode': 'UpdateFeeCode', 'ddlCollege': '13', 'ddlFinyear': '1'})
