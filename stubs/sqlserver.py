@@ -27,8 +27,6 @@ COLLATION = b'\x09\x04\xd0\x00\x34'
 
 # T-SQL built-ins that PostgreSQL lacks, made with the schema.
 FUNCTIONS = """
-create function mssql_convert(v text, n int, style int) returns varchar language sql immutable
-    as $$ select left(v, n) $$;
 create function mssql_convert(v timestamp, n int, style int) returns varchar language sql immutable
     as $$ select left(to_char(v, case style when 1 then 'MM/DD/YY' when 101 then 'MM/DD/YYYY'
         when 103 then 'DD/MM/YYYY' else 'YYYY-MM-DD HH24:MI:SS' end), n) $$;
