@@ -63,6 +63,7 @@ public partial class BarCode : System.Web.UI.Page
         {
             daitem.Fill(dsitem);
         }
+        con.Close();
         if (dsitem.Tables[0].Rows.Count > 0)
         {
             string folder = Server.MapPath("~/BarCode");

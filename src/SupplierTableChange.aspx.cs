@@ -71,6 +71,7 @@ public partial class SupplierTableChange : System.Web.UI.Page
             }
         }
         dr.Close();
+        con.Close();
         ClientScript.RegisterStartupScript(GetType(), "updated", "alert('Updated Successfully');", true);
     }
 }

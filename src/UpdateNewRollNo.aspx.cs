@@ -92,6 +92,7 @@ public partial class UpdateNewRollNo : System.Web.UI.Page
                 cmd.Parameters.AddWithValue("@RollNo", Convert.ToString(reader.GetValue(rollColumn)).Trim());
                 cmd.ExecuteNonQuery();
             }
+            con.Close();
         }
         lbl_error.Text = "Updated Successfully";
     }
