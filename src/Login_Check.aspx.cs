@@ -24,7 +24,7 @@ public partial class Login_Check : System.Web.UI.Page
                 int n1;
                 DateTime dumm = DateTime.Now;
 
-                string sdate = Convert.ToString(dumm.ToString("MM/dd/yy"));
+                string sdate = dumm.ToString("MM/dd/yy");
                 SqlCommand cmd;
 
                 if (usercode.Trim() != "")
@@ -110,7 +110,7 @@ public partial class Login_Check : System.Web.UI.Page
             int n1;
             SqlConnection myconn;
             DateTime dumm = DateTime.Now;
-            string sdate = Convert.ToString(dumm.ToString("MM/dd/yy"));
+            string sdate = dumm.ToString("MM/dd/yy");
             SqlCommand cmd;
             myconn = GetSqlConnection();
             cmd = new SqlCommand("select * from UserActivity where UserCode=@UserCode and convert(varchar(15),AccessDate,1)=@AccessDate", myconn);

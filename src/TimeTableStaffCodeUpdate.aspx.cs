@@ -62,8 +62,8 @@ public partial class TimeTableStaffCodeUpdate : System.Web.UI.Page
     protected void btn_update_click(object sender, EventArgs e)
     {
         con = GetSqlConnection();
-        string staffcode = Convert.ToString(txtoldstaffcode.Text);
-        string newstaffcode = Convert.ToString(txtnewstaffcode.Text);
+        string staffcode = txtoldstaffcode.Text;
+        string newstaffcode = txtnewstaffcode.Text;
         if (staffcode == newstaffcode)
         {
             con.Close();

@@ -248,10 +248,10 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
             con = GetSqlConnection();
             DateTime dt;
             DateTime dt1;
-            string dtvalue=TextBox1.Text.ToString();
+            string dtvalue=TextBox1.Text;
             string value = DateTime.ParseExact(dtvalue, "d/M/yyyy", CultureInfo.InvariantCulture).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             dt = DateTime.ParseExact(value, "MM/dd/yyyy", CultureInfo.InvariantCulture);
-            string dtvalue1=TextBox2.Text.ToString();
+            string dtvalue1=TextBox2.Text;
             string value1 = DateTime.ParseExact(dtvalue1, "d/M/yyyy", CultureInfo.InvariantCulture).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             dt1 = DateTime.ParseExact(value1, "MM/dd/yyyy", CultureInfo.InvariantCulture);
             string totalVouucher = "";
@@ -335,7 +335,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
         string[] Fromdate = TemPDate.Split('/');
         if (Fromdate.GetUpperBound(0) == 2 && DateTime.TryParseExact(TemPDate, "d/M/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out _))
         {
-            if ((Convert.ToInt32(Fromdate[0]) <= 31) && (Convert.ToInt32(Fromdate[0]) != 0) && (Convert.ToInt32(Fromdate[1]) <= 12) && (Convert.ToInt32(Fromdate[1])) != 0 && ((Convert.ToString(Fromdate[2]).Length) == 4))
+            if ((Convert.ToInt32(Fromdate[0]) <= 31) && (Convert.ToInt32(Fromdate[0]) != 0) && (Convert.ToInt32(Fromdate[1]) <= 12) && (Convert.ToInt32(Fromdate[1])) != 0 && (Fromdate[2].Length == 4))
             {
                 if ((Convert.ToInt32(Fromdate[0]) == 31) && ((Convert.ToInt32(Fromdate[1]) == 02) || (Convert.ToInt32(Fromdate[1]) == 04) || (Convert.ToInt32(Fromdate[1]) == 06) || (Convert.ToInt32(Fromdate[1]) == 09) || (Convert.ToInt32(Fromdate[1]) == 11)))
                 {

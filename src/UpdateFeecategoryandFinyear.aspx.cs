@@ -65,8 +65,8 @@ public partial class UpdateFeecategoryandFinyear : System.Web.UI.Page
         ErrorLbl.Visible = false;
         try
         {
-            string college = Convert.ToString(ddlCollege.SelectedValue);
-            string finyear = Convert.ToString(ddlFinyear.SelectedValue);
+            string college = ddlCollege.SelectedValue;
+            string finyear = ddlFinyear.SelectedValue;
             con = GetSqlConnection();
 
             cmd = new SqlCommand("select distinct FeePK,app_no,FinYearFK from FT_FeeAllot where app_no is not null and FeeCategory='1' and FeeAmount<>'0.00' and LedgerFK not in ('82','83','84','85','86','87') and app_no not in (select App_No from Registration where CollegeCode in (@College) and delflag=0 and Exam_Flag<>'DEBAR') and App_No in (select App_No from Registration where CollegeCode in (@College) group by App_No) and FinYearFK in (@FinYear) ", con);
