@@ -21,10 +21,7 @@ public partial class Login_Check : System.Web.UI.Page
             {
                 SqlConnection myconn;
                 usercode = Convert.ToString(Session["usercode"]);
-                int n1;
-                DateTime dumm = DateTime.Now;
-
-                string sdate = dumm.ToString("MM/dd/yy");
+                string sdate = DateTime.Now.ToString("MM/dd/yy");
                 SqlCommand cmd;
 
                 if (usercode.Trim() != "")
@@ -33,7 +30,7 @@ public partial class Login_Check : System.Web.UI.Page
                     cmd = new SqlCommand("select * from UserActivity where UserCode=@UserCode and convert(varchar(15),AccessDate,1)=@AccessDate", myconn);
                     cmd.Parameters.AddWithValue("@UserCode", usercode);
                     cmd.Parameters.AddWithValue("@AccessDate", sdate);
-                    n1 = cmd.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
                     SqlDataAdapter da = new SqlDataAdapter(cmd);
                     DataTable dt = new DataTable();
                     da.Fill(dt);
@@ -107,16 +104,14 @@ public partial class Login_Check : System.Web.UI.Page
 
         if (Session["usercode"] != null)
         {
-            int n1;
             SqlConnection myconn;
-            DateTime dumm = DateTime.Now;
-            string sdate = dumm.ToString("MM/dd/yy");
+            string sdate = DateTime.Now.ToString("MM/dd/yy");
             SqlCommand cmd;
             myconn = GetSqlConnection();
             cmd = new SqlCommand("select * from UserActivity where UserCode=@UserCode and convert(varchar(15),AccessDate,1)=@AccessDate", myconn);
             cmd.Parameters.AddWithValue("@UserCode", Convert.ToString(Session["usercode"]));
             cmd.Parameters.AddWithValue("@AccessDate", sdate);
-            n1 = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             DataTable dt = new DataTable();
             da.Fill(dt);

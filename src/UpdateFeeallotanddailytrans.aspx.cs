@@ -15,7 +15,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
 {
     #region page load
     SqlConnection con = new SqlConnection();
-    SqlCommand cmd, cmd1;
+    SqlCommand cmd;
     protected void Page_Load(object sender, EventArgs e)
     {
 
@@ -213,8 +213,6 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
     }
     public string GetFunction(string query, params SqlParameter[] parameters)
     {
-        string sqlconnstr = GetConnectionString();
-        SqlConnection connection = new SqlConnection(sqlconnstr);
         SqlCommand cmd = new SqlCommand();
         DataSet ds = new DataSet();
         SqlDataAdapter da = new SqlDataAdapter();
@@ -223,7 +221,6 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
         cmd.Parameters.AddRange(parameters);
         da.SelectCommand = cmd;
         da.Fill(ds);
-        string sqlStr = da.SelectCommand.CommandText;
         string sqlMsg = "";
         if (ds.Tables.Count > 0)
         {
@@ -282,7 +279,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
                 string Pmode = GetFunction("select PayMode from FT_FinDailyTransaction where App_No = @AppNo", new SqlParameter("@AppNo", appNo));
             }
             SqlCommand cmd2 = new SqlCommand("update FT_FeeAllot set RefNo='9' where LedgerFK not in ('82','83') and RefNo='0'", con);
-            int count = cmd2.ExecuteNonQuery();
+            cmd2.ExecuteNonQuery();
             con.Close();
             lblerr.Visible = true;
             btnerr.Visible = true;

@@ -80,7 +80,7 @@ public partial class UpdateFeecategoryandFinyear : System.Web.UI.Page
 
                 cmd1 = new SqlCommand("Update FT_FeeAllot set FeeCategory='14' where FeePK in (@FeePK)", con);
                 cmd1.Parameters.AddWithValue("@FeePK", mypk);
-                int updateflag = cmd1.ExecuteNonQuery();
+                cmd1.ExecuteNonQuery();
             }
             dr.Close();
             cmd = new SqlCommand("select distinct FeePK,app_no,FinYearFK from FT_FeeAllot where app_no not in (select App_No from Registration where CollegeCode in (@College) group by App_No) and FinYearFK not in (@FinYear) and App_No in (select App_No from Registration where CollegeCode in (@College)) and FinYearFK in (@FinYear) and LedgerFK not in ('82','83','84','85','86','87')", con);
@@ -92,7 +92,7 @@ public partial class UpdateFeecategoryandFinyear : System.Web.UI.Page
                 string mypk = Convert.ToString(dr["FeePK"]);
                 cmd1 = new SqlCommand("delete from FT_FeeAllot where FeePK  in (@FeePK)", con);
                 cmd1.Parameters.AddWithValue("@FeePK", mypk);
-                int updateflag = cmd1.ExecuteNonQuery();
+                cmd1.ExecuteNonQuery();
             }
             dr.Close();
             cmd = new SqlCommand("select distinct app_no,BatchPK,FeeAllotDate,FeeAllotPK from FT_FeeAllot where App_No in (select App_No from Registration where CollegeCode in (@College) group by App_No) and FinYearFK=@FinYear and FeeAmount>0 and ledgerfk<> '83' and FeeAllotPK not in (select FeeAllotFK from FT_FinDailyTransaction where App_No in (select App_No from Registration where CollegeCode in (@College) group by App_No) and FinYearFK=@FinYear and CreditAmount>0 and LedgerFK not in ('82','83','84','85','86','87'))", con);
