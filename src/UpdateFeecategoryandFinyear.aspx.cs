@@ -60,7 +60,7 @@ public partial class UpdateFeecategoryandFinyear : System.Web.UI.Page
         }
     }
     #endregion
-    protected void btnFeeCodeClike(object sender, EventArgs e)
+    protected void btnFeeCode_Click(object sender, EventArgs e)
     {
         ErrorLbl.Visible = false;
         try
@@ -232,7 +232,7 @@ public partial class UpdateFeecategoryandFinyear : System.Web.UI.Page
     }
     #endregion
 
-    protected void ddlcollegeChange_NEW(object sender, EventArgs e)
+    protected void ddlCollege_SelectedIndexChanged(object sender, EventArgs e)
     {
         con = GetSqlConnection();
         cmd = new SqlCommand("select Finyearpk,FinYearStart,FinYearEnd from FM_Finyearmaster where CollegeCode=@CollegeCode order by FinYearStart desc", con);

@@ -30,7 +30,7 @@ public partial class UpdateFeecategoryandFinyear
         ddlCollege = new DropDownList();
         ddlCollege.ID = "ddlCollege";
         ddlCollege.AutoPostBack = true;
-        ddlCollege.SelectedIndexChanged += new EventHandler(ddlcollegeChange_NEW);
+        ddlCollege.SelectedIndexChanged += new EventHandler(ddlCollege_SelectedIndexChanged);
 
         ddlFinyear = new DropDownList();
         ddlFinyear.ID = "ddlFinyear";
@@ -38,7 +38,7 @@ public partial class UpdateFeecategoryandFinyear
         btnFeeCode = new Button();
         btnFeeCode.ID = "btnFeeCode";
         btnFeeCode.Text = "UpdateFeeCode";
-        btnFeeCode.Click += new EventHandler(btnFeeCodeClike);
+        btnFeeCode.Click += new EventHandler(btnFeeCode_Click);
 
         ErrorLbl = new Label();
         ErrorLbl.ID = "ErrorLbl";
