@@ -126,7 +126,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
 
     protected void update_click(object sender, EventArgs e)
     {
-        string totalVouucher = "";
+        string totalVoucher = "";
         con = GetSqlConnection();
         SqlConnection allotcon = con;
         SqlCommand cmd = new SqlCommand("select FeeAmount,App_No,FeeAllotDate,FinYearFK,BatchPK,FeeAllotPK from FT_FeeAllot where LedgerFK not in ('82','83')", con);
@@ -157,7 +157,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
                         {
                             int voucher_No = Convert.ToInt32(dsvoucher.Tables[0].Rows[0]["VoucherNo"]);
                             voucher_No++;
-                            totalVouucher = Convert.ToString(voucher_No);
+                            totalVoucher = Convert.ToString(voucher_No);
 
                         }
                     }
@@ -188,7 +188,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
                             cmd2.Parameters.AddWithValue("@FeeAllotDate", allottedDate);
                             cmd2.Parameters.AddWithValue("@FinYearFK", financeyear);
                             cmd2.Parameters.AddWithValue("@BatchPK", batchYear);
-                            cmd2.Parameters.AddWithValue("@RefNo", totalVouucher);
+                            cmd2.Parameters.AddWithValue("@RefNo", totalVoucher);
                             cmd2.ExecuteNonQuery();
 
                         }
@@ -196,7 +196,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
 
                     cmd1 = new SqlCommand("insert into FT_FinDailyTransaction (CreditAmount,ExamMonth,ExamYear,LedgerFK,TransType,VoucherType,VoucherNo,TransDate,Narration,PayMode,DebitAmount,FinYearFK,actual_Remark,TransCode,BatchYearFK,GLPostFlag,Day,FeeAllotFK)values(@FeeAmount,'0','0','83','3','7',@VoucherNo,@TransDate,'',@PayMode,@FeeAmount,@FinYearFK,'FeeDetails','',@BatchYearFK,'0','0',@FeeAllotFK)", con);
                     cmd1.Parameters.AddWithValue("@FeeAmount", feeAmount);
-                    cmd1.Parameters.AddWithValue("@VoucherNo", totalVouucher);
+                    cmd1.Parameters.AddWithValue("@VoucherNo", totalVoucher);
                     cmd1.Parameters.AddWithValue("@TransDate", allottedDate);
                     cmd1.Parameters.AddWithValue("@PayMode", PMode);
                     cmd1.Parameters.AddWithValue("@FinYearFK", financeyear);
@@ -251,7 +251,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
             string dtvalue1=TextBox2.Text;
             string value1 = DateTime.ParseExact(dtvalue1, "d/M/yyyy", CultureInfo.InvariantCulture).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             dt1 = DateTime.ParseExact(value1, "MM/dd/yyyy", CultureInfo.InvariantCulture);
-            string totalVouucher = "";
+            string totalVoucher = "";
             cmd = new SqlCommand("select FeeAmount,App_No,FinYearFK,BatchPK,FeeAllotDate,FeeAllotPK from FT_FeeAllot where LedgerFK not in ('82','83') and RefNo='0'", con);
             SqlDataReader dr1;
             dr1 = cmd.ExecuteReader();
@@ -266,7 +266,7 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
                     {
                         int voucher_No = Convert.ToInt32(dsvoucher.Tables[0].Rows[0]["VoucherNo"]);
                         voucher_No++;
-                        totalVouucher = Convert.ToString(voucher_No);
+                        totalVoucher = Convert.ToString(voucher_No);
 
                     }
                 }
@@ -327,14 +327,14 @@ public partial class UpdateFeeallotanddailytrans : System.Web.UI.Page
         }
     }
 
-    public bool Check_Date_Format(string TemPDate)
+    public bool Check_Date_Format(string tempDate)
     {
-        string[] Fromdate = TemPDate.Split('/');
-        if (Fromdate.GetUpperBound(0) == 2 && DateTime.TryParseExact(TemPDate, "d/M/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out _))
+        string[] dateParts = tempDate.Split('/');
+        if (dateParts.GetUpperBound(0) == 2 && DateTime.TryParseExact(tempDate, "d/M/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out _))
         {
-            if ((Convert.ToInt32(Fromdate[0]) <= 31) && (Convert.ToInt32(Fromdate[0]) != 0) && (Convert.ToInt32(Fromdate[1]) <= 12) && (Convert.ToInt32(Fromdate[1])) != 0 && (Fromdate[2].Length == 4))
+            if ((Convert.ToInt32(dateParts[0]) <= 31) && (Convert.ToInt32(dateParts[0]) != 0) && (Convert.ToInt32(dateParts[1]) <= 12) && (Convert.ToInt32(dateParts[1])) != 0 && (dateParts[2].Length == 4))
             {
-                if ((Convert.ToInt32(Fromdate[0]) == 31) && ((Convert.ToInt32(Fromdate[1]) == 02) || (Convert.ToInt32(Fromdate[1]) == 04) || (Convert.ToInt32(Fromdate[1]) == 06) || (Convert.ToInt32(Fromdate[1]) == 09) || (Convert.ToInt32(Fromdate[1]) == 11)))
+                if ((Convert.ToInt32(dateParts[0]) == 31) && ((Convert.ToInt32(dateParts[1]) == 02) || (Convert.ToInt32(dateParts[1]) == 04) || (Convert.ToInt32(dateParts[1]) == 06) || (Convert.ToInt32(dateParts[1]) == 09) || (Convert.ToInt32(dateParts[1]) == 11)))
                 {
                     return false;
                 }
