@@ -30,7 +30,6 @@ public partial class Login_Check : System.Web.UI.Page
                     cmd = new SqlCommand("select * from UserActivity where UserCode=@UserCode and convert(varchar(15),AccessDate,1)=@AccessDate", myconn);
                     cmd.Parameters.AddWithValue("@UserCode", usercode);
                     cmd.Parameters.AddWithValue("@AccessDate", sdate);
-                    cmd.ExecuteNonQuery();
                     SqlDataAdapter da = new SqlDataAdapter(cmd);
                     DataTable dt = new DataTable();
                     da.Fill(dt);
@@ -111,7 +110,6 @@ public partial class Login_Check : System.Web.UI.Page
             cmd = new SqlCommand("select * from UserActivity where UserCode=@UserCode and convert(varchar(15),AccessDate,1)=@AccessDate", myconn);
             cmd.Parameters.AddWithValue("@UserCode", Convert.ToString(Session["usercode"]));
             cmd.Parameters.AddWithValue("@AccessDate", sdate);
-            cmd.ExecuteNonQuery();
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             DataTable dt = new DataTable();
             da.Fill(dt);
